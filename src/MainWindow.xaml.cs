@@ -230,8 +230,8 @@ namespace MyAPP
             //Step.1 Initialize Supported Functions
             try
             {
-                object iSupportByteOne = (object)0;
-                if (WMIEC.WMIReadECRAM(0x765, ref iSupportByteOne) == false)
+                object oSupportByteOne = (object)0;
+                if (WMIEC.WMIReadECRAM(0x765, ref oSupportByteOne) == false)
                 {
                     SupportByteOne = 0x00;
                 }
@@ -239,17 +239,17 @@ namespace MyAPP
                 {
                     // Only the low byte of the EC value is kept. A failed read counts as zero,
                     // which marks every feature in this byte unsupported.
-                    SupportByteOne = (byte)(Convert.ToUInt64(iSupportByteOne) & 0xFF);
+                    SupportByteOne = (byte)(Convert.ToUInt64(oSupportByteOne) & 0xFF);
                 }
 
-                object iSupportByteTwo = (object)0;
-                if (WMIEC.WMIReadECRAM(0x766, ref iSupportByteTwo) == false)
+                object oSupportByteTwo = (object)0;
+                if (WMIEC.WMIReadECRAM(0x766, ref oSupportByteTwo) == false)
                 {
                     SupportByteTwo = 0x00;
                 }
                 else
                 {
-                    SupportByteTwo = (byte)(Convert.ToUInt64(iSupportByteTwo) & 0xFF);
+                    SupportByteTwo = (byte)(Convert.ToUInt64(oSupportByteTwo) & 0xFF);
                 }
 
                 object oStatusByte = 0;
