@@ -230,7 +230,7 @@ namespace MyAPP
             //Step.1 Initialize Supported Functions
             try
             {
-                object oSupportByteOne = (object)0;
+                object oSupportByteOne = 0;
                 if (WMIEC.WMIReadECRAM(0x765, ref oSupportByteOne) == false)
                 {
                     SupportByteOne = 0x00;
@@ -242,7 +242,7 @@ namespace MyAPP
                     SupportByteOne = (byte)(Convert.ToUInt64(oSupportByteOne) & 0xFF);
                 }
 
-                object oSupportByteTwo = (object)0;
+                object oSupportByteTwo = 0;
                 if (WMIEC.WMIReadECRAM(0x766, ref oSupportByteTwo) == false)
                 {
                     SupportByteTwo = 0x00;
@@ -278,7 +278,7 @@ namespace MyAPP
             // handler returns at once.
             if ((SupportByteOne & 0x20) == 0x20)
             {
-                WinLockStatus = ((Status_Byte & (byte)0x01) == 0x01) ? 1 : 0;
+                WinLockStatus = ((Status_Byte & 0x01) == 0x01) ? 1 : 0;
                 if (WinLockStatus == 1)
                 {
                     WinLockScrollBtn.Content = this.FindResource("WinLock_Img_On");
@@ -296,7 +296,7 @@ namespace MyAPP
 
             if ((SupportByteOne & 0x40) == 0x40)
             {
-                LightBarStatus = ((Status_Byte & (byte)0x02) == 0x02) ? 1 : 0;
+                LightBarStatus = ((Status_Byte & 0x02) == 0x02) ? 1 : 0;
                 if (LightBarStatus == 1)
                 {
                     LightBarScrollBtn.Content = this.FindResource("LightBar_Img_On");
@@ -533,7 +533,7 @@ namespace MyAPP
 
             try
             {
-                object oRAMValueWinLock = (object)0;
+                object oRAMValueWinLock = 0;
                 WMIEC.WMIReadECRAM(0x767, ref oRAMValueWinLock);
                 UInt64 ullRAMValueWinLock = Convert.ToUInt64(oRAMValueWinLock) & 0x80;
                 // The command keeps only bit 0x80 of the current value and adds 0x01, so a read of
@@ -557,7 +557,7 @@ namespace MyAPP
 
             try
             {
-                object oRAMValueLightBar = (object)0;
+                object oRAMValueLightBar = 0;
                 WMIEC.WMIReadECRAM(0x767, ref oRAMValueLightBar);
                 UInt64 ullRAMValueLightBar = Convert.ToUInt64(oRAMValueLightBar) & 0x80;
                 // This is the same command as the Windows-key lock, with 0x02 in place of 0x01, so
