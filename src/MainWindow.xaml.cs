@@ -145,7 +145,7 @@ namespace MyAPP
                         TextMyColor.Margin = new Thickness(140 - tune_to_left, 200, 0, 0);
                         TextMyColor.Width = 120 + tune_to_width;   //equal to button's width
                         MacroKeyBtn.Margin = new Thickness(353, 85, 0, 0);
-                        TextMacroKey.Margin = new Thickness(340 - text_tune_ratio * 10, 200, 0, 0);
+                        TextMacroKey.Margin = new Thickness(340 - tune_to_left, 200, 0, 0);
                         TextMacroKey.Width = 120 + tune_to_width;   //equal to button's width
                         break;
                     }
