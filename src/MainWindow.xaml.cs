@@ -483,10 +483,9 @@ namespace MyAPP
 
         private void MyColorBtn_Click(object sender, RoutedEventArgs e)
         {
-            IntPtr hMyColorMainWindow = System.IntPtr.Zero;
             // The tool is found by its window title. If it is absent, it is launched from its
             // subfolder and looked up once more.
-            hMyColorMainWindow = NativeMethod.FindWindow(null, "MyColor");
+            IntPtr hMyColorMainWindow = NativeMethod.FindWindow(null, "MyColor");
             if (hMyColorMainWindow == IntPtr.Zero)
             {
                 string szPath = new System.IO.FileInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).DirectoryName + @"\MyColor";
@@ -500,8 +499,7 @@ namespace MyAPP
 
         private void MacroKeyBtn_Click(object sender, RoutedEventArgs e)
         {
-            IntPtr hMyMacroKeyMainWindow = System.IntPtr.Zero;
-            hMyMacroKeyMainWindow = NativeMethod.FindWindow(null, "MyMacrokey");
+            IntPtr hMyMacroKeyMainWindow = NativeMethod.FindWindow(null, "MyMacrokey");
             if (hMyMacroKeyMainWindow == IntPtr.Zero)
             {
                 string szPath = new System.IO.FileInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).DirectoryName + @"\MyMacroKey";
@@ -513,8 +511,7 @@ namespace MyAPP
 
         private void FanToolBtn_Click(object sender, RoutedEventArgs e)
         {
-            IntPtr hMyFanMainWindow = System.IntPtr.Zero;
-            hMyFanMainWindow = NativeMethod.FindWindow(null, "MyFanBoost");
+            IntPtr hMyFanMainWindow = NativeMethod.FindWindow(null, "MyFanBoost");
             if (hMyFanMainWindow == IntPtr.Zero)
             {
                 string szPath = new System.IO.FileInfo(System.Reflection.Assembly.GetExecutingAssembly().Location).DirectoryName + @"\MyFan";
