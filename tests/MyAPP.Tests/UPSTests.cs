@@ -3,6 +3,7 @@ using Xunit;
 
 namespace MyAPP.Tests
 {
+    [Collection("Registry")]
     public class UPSTests
     {
         private static void DeleteUPSStatus()

@@ -7,6 +7,8 @@ using Xunit;
 
 namespace MyAPP.Tests
 {
+    // Both classes write HKLM\SOFTWARE\OEM\MyApp, so they run one after the other.
+    [Collection("Registry")]
     public class UtilityTests
     {
         [Fact]
