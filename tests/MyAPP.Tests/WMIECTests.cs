@@ -7,7 +7,7 @@ namespace MyAPP.Tests
         [Fact]
         public void WithoutTheDeviceReadsFailAndTheWatchDoesNotThrow()
         {
-            object oValue = (object)0x5A;
+            object oValue = 0x5A;
             Assert.False(WMIEC.WMIReadECRAM(0x765, ref oValue));
             Assert.Equal(0x5A, oValue);
 
